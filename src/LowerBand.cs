@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LowerBand : MonoBehaviour
+{
+
+    void OnCollisionEnter2D(Collision2D collision)
+    {
+        // The player falling onto this band reloads the current scene; anything else touching it
+        // is destroyed.
+        if(collision.gameObject.tag == "Player")
+        {
+            string scene = SceneManager.GetActiveScene().name;
+            PlayerHandler.isAlive = false;
+            SceneManager.LoadScene(scene);
+        }
+        else
+        {
+            Destroy(collision.gameObject);
+        }
+    }
+
+}
