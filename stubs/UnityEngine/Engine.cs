@@ -175,12 +175,13 @@ namespace UnityEngine
                 if (script.gameObject.activeSelf) script.Send(message);
         }
 
-        /// <summary>One frame of Time.deltaTime; a scene load asked for during it is done at its end.</summary>
+        /// <summary>
+        /// One frame of Time.deltaTime. A scene load asked for during it is done at its end; then new
+        /// scripts get Start, so they have started before the next command and the next frame.
+        /// </summary>
         public static void Step()
         {
             frame++;
-            foreach (var script in Live<MonoBehaviour>())
-                if (!script.started && script.gameObject.activeSelf) { script.started = true; script.Send("Start"); }
             Each("FixedUpdate");
             foreach (var body in Live<Rigidbody2D>())
                 body.transform.position += new Vector3(body.velocity.x, body.velocity.y, 0f) * Time.deltaTime;
@@ -193,6 +194,8 @@ namespace UnityEngine
             Each("LateUpdate");
             Input.EndFrame();
             SceneManager.LoadPending();
+            foreach (var script in Live<MonoBehaviour>())
+                if (!script.started && script.gameObject.activeSelf) { script.started = true; script.Send("Start"); }
         }
 
         // Makes a scene's objects with its registered code, then wakes them as Unity's loader does.
