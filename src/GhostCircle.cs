@@ -23,11 +23,11 @@ public class GhostCircle : MonoBehaviour
     {
         deltaDeg = handleDeltaDeg();
         // Larger deltaDeg means a smaller step per frame, so the ghost circles faster as the boss
-        // loses health. Mathf.Cos and Sin take radians, while the wrap below uses 360.
+        // loses health.
         steps = 360f / deltaDeg * Time.deltaTime;
 
-        xPosition = radius * Mathf.Cos(degrees);
-        yPosition = radius * Mathf.Sin(degrees);
+        xPosition = radius * Mathf.Cos(degrees * Mathf.Deg2Rad);
+        yPosition = radius * Mathf.Sin(degrees * Mathf.Deg2Rad);
 
         // Flips the sprite so it faces the centre depending on which half of the circle it is on.
         if(xPosition < 0)
