@@ -75,7 +75,7 @@ public static class Game
         {
             Camera();
             Spawner(enemies, -65);
-            Make("LevelHandler").AddComponent<LevelHandler>().Set("door", Door("ExitDoor", 18, -65));
+            Make("LevelHandler").AddComponent<LevelHandler>().Set("door", Make("ExitDoor", 18, -65, "Door", true));
             Make("LeftWall", -20, -65, "Untagged", false).AddComponent<VerticalEnemyDestroy>();
             Make("RightWall", 20, -65, "Untagged", false).AddComponent<VerticalEnemyDestroy>();
             Floor(-66);
@@ -85,7 +85,7 @@ public static class Game
             Camera();
             Make("Boss", 30, 0, "Boss", true).AddComponent<GhostCircle>();
             Make("SpawnGhosts").AddComponent<SpawnGhosts>().Set("ghost", ghost);
-            Make("LevelHandler").AddComponent<LevelHandler>().Set("door", Door("ExitDoor", 35, -40));
+            Make("LevelHandler").AddComponent<LevelHandler>().Set("door", Make("ExitDoor", 35, -40, "Door", true));
             Make("Ground", 0, -41, "Ground", false);
         };
         SceneManager.scenes["EndScene"] = Camera;
