@@ -158,9 +158,12 @@ public static class Game
         return script;
     }
 
+    /// <summary>The active objects named or tagged so, in the order they were made.</summary>
+    public static GameObject[] Live(string nameOrTag) =>
+        Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.name == nameOrTag || o.tag == nameOrTag).ToArray();
+
     static GameObject Find(string nameOrTag) =>
-        Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == nameOrTag || o.tag == nameOrTag)
-        ?? throw new ArgumentException($"no active object named or tagged {nameOrTag}");
+        Live(nameOrTag).FirstOrDefault() ?? throw new ArgumentException($"no active object named or tagged {nameOrTag}");
 
     /// <summary>Runs one typed command, then prints the state line.</summary>
     public static void Command(string line)

@@ -39,8 +39,7 @@ public class GameTests
         Engine.Step();
     }
 
-    static GameObject[] Live(string nameOrTag) =>
-        Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.name == nameOrTag || o.tag == nameOrTag).ToArray();
+    static GameObject[] Live(string nameOrTag) => Game.Live(nameOrTag);
 
     static GameObject Player() => GameObject.FindGameObjectWithTag("Player");
 
