@@ -36,9 +36,6 @@ public class SnowballThrow : MonoBehaviour
 
     void Update()
     {
-        float snowballSpeedX = snowballBody.velocity.x * Time.deltaTime;
-        transform.position += new Vector3(snowballSpeedX, 0f, 0f);
-
         // The snowball is removed once it has travelled snowballRange units on x from where it
         // spawned.
         if(Mathf.Abs(initalLocation.x - transform.position.x) > snowballRange)

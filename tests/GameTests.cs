@@ -238,7 +238,7 @@ public class GameTests
         Assert.Equal(-2.2f, ball.transform.position.x, 3);
         Do("wait 0.2");
         Assert.True(ball.transform.position.x < -2.2f);
-        Do("wait 0.4");
+        Do("wait 0.9");
         Assert.False(ball);
 
         Do("release f", "touch Snowball(Clone) DoorTL");
