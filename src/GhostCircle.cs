@@ -22,7 +22,7 @@ public class GhostCircle : MonoBehaviour
     void FixedUpdate()
     {
         deltaDeg = handleDeltaDeg();
-        // Larger deltaDeg means a smaller step per frame, so the ghost circles faster as the boss
+        // Larger deltaDeg means a smaller step per frame, so the boss circles more slowly as it
         // loses health.
         steps = 360f / deltaDeg * Time.deltaTime;
 
