@@ -10,9 +10,8 @@ public class LowerBand : MonoBehaviour
         // is destroyed.
         if(collision.gameObject.tag == "Player")
         {
-            string scene = SceneManager.GetActiveScene().name;
             PlayerHandler.isAlive = false;
-            SceneManager.LoadScene(scene);
+            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
         else
         {
